@@ -24,6 +24,7 @@ using System.Threading;
 using Android.Media;
 using BELMEZA.MapService.ArcGIS;
 using Android.Content.Res;
+using Android.Provider;
 using Permission = Plugin.Permissions.Abstractions.Permission;
 
 namespace DemoApp

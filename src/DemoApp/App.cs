@@ -1,0 +1,10 @@
+namespace DemoApp
+{
+    public static class App
+    {
+        /// <summary>
+        /// The pictures folder that TakeAPicture2 creates.
+        /// </summary>
+        public static Java.IO.File _dir;
+    }
+}
