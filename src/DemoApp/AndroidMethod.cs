@@ -112,8 +112,8 @@ namespace DemoApp
 
             double x = newCood.X, y = newCood.Y;
 
-            double z = Math.Sqrt(x * x + y * y) + 0.00002 * Math.Sin(y * Math.PI);
-            double theta = Math.Atan2(y, x) + 0.000003 * Math.Cos(x * Math.PI);
+            double z = Math.Sqrt(x * x + y * y) + 0.00002 * Math.Sin(y * Math.PI * 3000.0 / 180.0);
+            double theta = Math.Atan2(y, x) + 0.000003 * Math.Cos(x * Math.PI * 3000.0 / 180.0);
 
             double newX = z * Math.Cos(theta) + 0.0065;
             double newY = z * Math.Sin(theta) + 0.006;

@@ -63,7 +63,7 @@ namespace Notification.Droid
             {
                 try
                 {
-                    string notificationTitle = extras.GetString("cn.jpush.android.TITLE");
+                    string notificationTitle = extras.GetString("cn.jpush.android.NOTIFICATION_CONTENT_TITLE");
                     string notificationContent = extras.GetString("cn.jpush.android.ALERT");
                     DemoApp.AppContext.LastedPushNotificationTitle = notificationTitle;
                     DemoApp.AppContext.LastedPushAlert = notificationContent;

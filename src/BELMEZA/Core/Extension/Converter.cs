@@ -51,7 +51,7 @@ namespace BELMEZA.Core.Extension
             {
                 return defaultValue;
             }
-            int.TryParse(obj.ToString(), out iValue);
+            if (!int.TryParse(obj.ToString(), out iValue)) iValue = defaultValue;
             return iValue;
         }
 
@@ -96,7 +96,7 @@ namespace BELMEZA.Core.Extension
             var iValue = defaultValue;
             if (obj != null)
             {
-                bool.TryParse(obj.ToString(), out iValue);
+                if (!bool.TryParse(obj.ToString(), out iValue)) iValue = defaultValue;
             }
             return iValue;
         }
@@ -106,7 +106,7 @@ namespace BELMEZA.Core.Extension
             var iValue = defaultValue;
             if (obj != null)
             {
-                bool.TryParse(obj, out iValue);
+                if (!bool.TryParse(obj, out iValue)) iValue = defaultValue;
             }
             return iValue;
         }
@@ -292,7 +292,7 @@ namespace BELMEZA.Core.Extension
         /// <param name="defaultValue">转换失败时的默认值</param>
         /// <param name="maxValueAllowed">允许的最大值</param>
         /// <returns>返回ushort类型的值</returns>
-        public static ushort ToUInt16(this object obj, ushort defaultValue, ushort maxValueAllowed = 0)
+        public static ushort ToUInt16(this object obj, ushort defaultValue, ushort maxValueAllowed = ushort.MaxValue)
         {
             if (obj == null)
             {
