@@ -122,15 +122,14 @@ namespace Android.Webkit
             }
             var exported = target.GetType().GetMethods()
                 .FirstOrDefault(m => m.GetCustomAttribute<JavascriptInterfaceAttribute>() != null
-                    && m.GetCustomAttribute<Java.Interop.ExportAttribute>()?.Name == method
-                    && m.GetParameters().Length == args.Length);
-            if (exported == null)
-            {
-                throw new ArgumentException("no method " + method + " taking " + args.Length + " argument(s)");
-            }
+                    && m.GetCustomAttribute<Java.Interop.ExportAttribute>()?.Name == method)
+                ?? throw new ArgumentException("no method " + method);
+            // Arguments the page leaves out arrive as null; extra ones are dropped.
+            var values = new object[exported.GetParameters().Length];
+            Array.Copy(args, values, Math.Min(args.Length, values.Length));
             try
             {
-                return exported.Invoke(target, args);
+                return exported.Invoke(target, values);
             }
             catch (TargetInvocationException e)
             {

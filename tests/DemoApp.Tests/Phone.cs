@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Threading;
 using Android.App;
 using StandIn;
 
@@ -23,6 +25,24 @@ namespace DemoApp.Tests
         {
             NewStorage();
             return Device.Launch(typeof(AndroidMethod).Assembly, activity);
+        }
+
+        /// <summary>What the page does for window.AndroidMethod.NAME(args).</summary>
+        public static object Call(string method, params string[] args)
+        {
+            return Device.Page.CallFromPage("AndroidMethod", method, args);
+        }
+
+        /// <summary>Waits up to ten seconds for a record that starts with the text.</summary>
+        public static string WaitFor(string start)
+        {
+            for (var i = 0; i < 200; i++)
+            {
+                var found = Device.Records.FirstOrDefault(r => r.StartsWith(start));
+                if (found != null) return found;
+                Thread.Sleep(50);
+            }
+            throw new TimeoutException("nothing recorded starting with " + start);
         }
     }
 }
