@@ -24,8 +24,6 @@ namespace Com.Baidu.Location
         public enum LocationMode
         {
             HightAccuracy,
-            BatterySaving,
-            DeviceSensors,
         }
 
         public string CoorType { get; set; }

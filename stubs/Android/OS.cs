@@ -59,15 +59,10 @@ namespace Android.OS
         }
     }
 
-    /// <summary>The policy is kept and has no effect here.</summary>
+    /// <summary>A policy has no effect here.</summary>
     public static class StrictMode
     {
-        public static VmPolicy CurrentVmPolicy { get; private set; }
-
-        public static void SetVmPolicy(VmPolicy policy)
-        {
-            CurrentVmPolicy = policy;
-        }
+        public static void SetVmPolicy(VmPolicy policy) { }
 
         public class VmPolicy
         {

@@ -13,9 +13,6 @@ namespace Plugin.Media.Abstractions
     public enum PhotoSize
     {
         Small,
-        Medium,
-        Large,
-        Full,
     }
 
     public class PickMediaOptions
@@ -92,10 +89,7 @@ namespace Plugin.Permissions.Abstractions
     public enum PermissionStatus
     {
         Denied,
-        Disabled,
         Granted,
-        Restricted,
-        Unknown,
     }
 }
 

@@ -7,8 +7,6 @@ namespace Android.Runtime
     public enum JniHandleOwnership
     {
         DoNotTransfer = 0,
-        TransferLocalRef = 1,
-        TransferGlobalRef = 2,
     }
 
     /// <summary>Names the app's generated Resource class.</summary>

@@ -12,17 +12,11 @@ namespace Android.Views
     {
         Visible = 0,
         Invisible = 4,
-        Gone = 8,
     }
 
     public class View : Java.Lang.Object
     {
-        public View(Context context)
-        {
-            Context = context;
-        }
-
-        public Context Context { get; }
+        public View(Context context) { }
 
         public int Id { get; set; }
 
