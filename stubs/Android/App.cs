@@ -81,7 +81,6 @@ namespace Android.App
             var app = GetType().Assembly;
             var name = Device.ResourceName(app, "Layout", layoutResID);
             var file = Path.Combine(AppContext.BaseDirectory, "Resources", "layout", name + ".xml");
-            XNamespace android = "http://schemas.android.com/apk/res/android";
             Views.Clear();
             foreach (var element in XDocument.Load(file).Root.DescendantsAndSelf())
             {
@@ -89,7 +88,7 @@ namespace Android.App
                     .Select(ns => typeof(View).Assembly.GetType(ns + element.Name.LocalName))
                     .FirstOrDefault(t => t != null && typeof(View).IsAssignableFrom(t)) ?? typeof(View);
                 var view = (View)Activator.CreateInstance(type, this);
-                var id = (string)element.Attribute(android + "id");
+                var id = (string)element.Attribute(Device.AndroidXml + "id");
                 if (id != null)
                 {
                     view.Id = Device.ResourceId(app, "Id", id.Substring(id.IndexOf('/') + 1));

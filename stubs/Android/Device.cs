@@ -21,6 +21,9 @@ namespace StandIn
         private static readonly HashSet<string> revoked = new HashSet<string>();
         private static XDocument manifest;
 
+        /// <summary>The namespace of android: attributes in the manifest and the layouts.</summary>
+        internal static readonly XNamespace AndroidXml = "http://schemas.android.com/apk/res/android";
+
         /// <summary>Raised for each thing the app sends out, as it happens.</summary>
         public static event Action<string> Recorded;
 
@@ -68,11 +71,10 @@ namespace StandIn
         /// <summary>Granted when the manifest declares it and nobody revoked it.</summary>
         public static bool IsGranted(string permission)
         {
-            XNamespace android = "http://schemas.android.com/apk/res/android";
             lock (revoked)
             {
                 return !revoked.Contains(permission) && Manifest.Root.Elements("uses-permission")
-                    .Any(e => (string)e.Attribute(android + "name") == permission);
+                    .Any(e => (string)e.Attribute(AndroidXml + "name") == permission);
             }
         }
 
@@ -124,8 +126,13 @@ namespace StandIn
 
         internal static void MoveTaskToFront(int id)
         {
-            var task = Tasks.First(t => t.Id == id);
-            ToFront(id, task.TopActivity.PackageName, task.TopActivity.ClassName);
+            ActivityManager.RunningTaskInfo task;
+            lock (tasks)
+            {
+                task = tasks.First(t => t.Id == id);
+                tasks.Remove(task);
+                tasks.Insert(0, task);
+            }
             Record("task to front " + task.TopActivity.PackageName);
         }
 
