@@ -31,6 +31,11 @@ namespace DemoApp.Tests
             var bridge = new AndroidMethod(activity);
             Assert.Equal("预警", bridge.GetJpushTitle());
             Assert.Equal("暴雨", bridge.GetJpushContent());
+
+            // The app's process lives on after its task is gone.
+            Device.Reset();
+            new Receiver().OnReceive(activity.ApplicationContext, Notice(action, "解除", "雨停"));
+            Assert.Equal("解除", bridge.GetJpushTitle());
         }
 
         [Fact]
@@ -56,6 +61,11 @@ namespace DemoApp.Tests
             }
         }
 
+        private class BrokenBundle : Bundle
+        {
+            public override string GetString(string key) => throw new System.InvalidOperationException(key);
+        }
+
         [Fact]
         public async Task ReceiverHandler_ReachesTheHandlerForTheAction_AndIgnoresBlankActionOrMissingExtras()
         {
@@ -68,6 +78,9 @@ namespace DemoApp.Tests
             await ReceiverHandler.Handle("cn.jpush.android.intent.CONNECTION", ignored);
             await ReceiverHandler.Handle("cn.jpush.android.intent.MESSAGE_RECEIVED", null);
             Assert.Empty(ignored.Keys);
+
+            // A handler's fault is swallowed.
+            await ReceiverHandler.Handle("cn.jpush.android.intent.REGISTRATION", new BrokenBundle());
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Text;
 using Android.App;
 using Android.Content;
@@ -94,11 +95,11 @@ namespace Notification.Droid
         }
 
         // True only when the most recent task's top activity belongs to package "DemoApp.DemoApp";
-        // an empty task list throws on the [0] index.
+        // with no task at all it is false.
         private bool isRunningForeground(Context context)
         {
             var am = (Android.App.ActivityManager)context.GetSystemService(Context.ActivityService);
-            var packageName = am.GetRunningTasks(1)[0].TopActivity.PackageName;
+            var packageName = am.GetRunningTasks(1).FirstOrDefault()?.TopActivity.PackageName;
 
             if (!string.IsNullOrWhiteSpace(packageName) && packageName.Equals("DemoApp.DemoApp"))
             {

@@ -38,7 +38,7 @@ namespace Notification.Droid.ReceiverHandlers
             {
                 var handler = Handlers[action];
                 // The handler runs off the caller's thread; the fault continuation marks every
-                // exception it throws as handled.
+                // exception it throws as handled, and the last one ends the chain either way.
                 await Task.Run(() =>
                 {
                     handler.Handle(bundle);
@@ -51,7 +51,7 @@ namespace Notification.Droid.ReceiverHandlers
                 }, TaskContinuationOptions.OnlyOnFaulted)
                 .ContinueWith(t =>
                 {
-                }, TaskContinuationOptions.OnlyOnCanceled);
+                }, TaskContinuationOptions.None);
             }
         }
     }
