@@ -743,6 +743,11 @@ namespace DemoApp
         private MediaPlayer player;
 
         /// <summary>
+        /// Set once PlayAudio has prepared a sound, cleared by StopAudio: only then may it start.
+        /// </summary>
+        private bool prepared;
+
+        /// <summary>
         /// 播放语音
         /// </summary>
         [JavascriptInterface]
@@ -753,11 +758,13 @@ namespace DemoApp
             // 获取Assets文件夹中的文件  asssetManager.openFd("音频文件名.mp3");
             AssetFileDescriptor assetFileDescriptor = _activity.Assets.OpenFd(a.id + ".mp3");
             player.Reset();
+            prepared = false;
             // 设置文件路径
             player.SetDataSource(assetFileDescriptor.FileDescriptor, assetFileDescriptor.StartOffset,
                     assetFileDescriptor.Length);
             // 缓冲
             player.Prepare();
+            prepared = true;
             // 开始播放
             if (a.auto)
             {
@@ -775,7 +782,7 @@ namespace DemoApp
             {
                 player.Pause();
             }
-            else
+            else if (prepared)
             {
                 player.Start();
             }
@@ -788,6 +795,7 @@ namespace DemoApp
         public void StopAudio()
         {
             player.Stop();
+            prepared = false;
         }
         #endregion
     }

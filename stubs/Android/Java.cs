@@ -11,6 +11,8 @@ namespace Java.Lang
 
         public Object(IntPtr handle, JniHandleOwnership transfer) { }
     }
+
+    public class IllegalStateException : Exception { }
 }
 
 namespace Java.IO

@@ -7,6 +7,7 @@ namespace Android.Media
     public class MediaPlayer : Java.Lang.Object
     {
         private string source;
+        private bool prepared;
 
         public bool IsPlaying { get; private set; }
 
@@ -20,6 +21,7 @@ namespace Android.Media
         {
             source = null;
             IsPlaying = false;
+            prepared = false;
         }
 
         public void SetDataSource(Java.IO.FileDescriptor fd, long offset, long length)
@@ -34,12 +36,25 @@ namespace Android.Media
                 throw new IOException("cannot read " + source);
             }
             Set("prepared", false);
+            prepared = true;
         }
 
-        public void Start() => Set("playing", true);
+        /// <summary>As on Android, only a prepared, started or paused player may start.</summary>
+        public void Start()
+        {
+            if (!prepared)
+            {
+                throw new Java.Lang.IllegalStateException();
+            }
+            Set("playing", true);
+        }
 
         public void Pause() => Set("paused", false);
 
-        public void Stop() => Set("stopped", false);
+        public void Stop()
+        {
+            prepared = false;
+            Set("stopped", false);
+        }
     }
 }

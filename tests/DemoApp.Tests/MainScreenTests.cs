@@ -184,10 +184,12 @@ namespace DemoApp.Tests
             File.WriteAllBytes(Path.Combine(System.AppContext.BaseDirectory, "Assets", "beep.mp3"), new byte[] { 1, 2, 3 });
             Phone.Launch();
 
+            Phone.Call("PauseAudio");
             Phone.Call("PlayAudio", "{\"id\":\"beep\",\"auto\":true}");
             Phone.Call("PauseAudio");
             Phone.Call("PauseAudio");
             Phone.Call("StopAudio");
+            Phone.Call("PauseAudio");
 
             Assert.Equal(new[] { "prepared", "playing", "paused", "playing", "stopped" },
                 Device.Records.Where(r => r.StartsWith("audio")).Select(r => r.Split(' ')[1]));
