@@ -8,6 +8,7 @@ using Newtonsoft.Json;
 using Android.App;
 using Java.Interop;
 using System.Collections.Generic;
+using System.Globalization;
 using Android.Content;
 using Android.Content.PM;
 using System.Text;
@@ -380,18 +381,18 @@ namespace DemoApp
 
                 var nav = JsonConvert.DeserializeObject<NavModel>(json);
 
-                var tnewcood = CoodConvert.GPS84ToGCJ02(new PointD(double.Parse(nav.tlng), double.Parse(nav.tlat)));
+                var tnewcood = CoodConvert.GPS84ToGCJ02(new PointD(double.Parse(nav.tlng, CultureInfo.InvariantCulture), double.Parse(nav.tlat, CultureInfo.InvariantCulture)));
 
                 //http://lbs.amap.com/api/amap-mobile/guide/android/navi/
-                var fnewcood = CoodConvert.GPS84ToGCJ02(new PointD(double.Parse(nav.flng), double.Parse(nav.flat)));
+                var fnewcood = CoodConvert.GPS84ToGCJ02(new PointD(double.Parse(nav.flng, CultureInfo.InvariantCulture), double.Parse(nav.flat, CultureInfo.InvariantCulture)));
                 StringBuilder uriString
                     = new StringBuilder("amapuri://route/plan/?sid=BGVIS1");
 
-                uriString.Append("&slat=").Append(fnewcood.Y)
-                    .Append("&slon=").Append(fnewcood.X)
+                uriString.Append("&slat=").Append(fnewcood.Y.ToString(CultureInfo.InvariantCulture))
+                    .Append("&slon=").Append(fnewcood.X.ToString(CultureInfo.InvariantCulture))
                     .Append("&did=BGVIS2")
-                    .Append("&dlat=").Append(tnewcood.Y)
-                    .Append("&dlon=").Append(tnewcood.X)
+                    .Append("&dlat=").Append(tnewcood.Y.ToString(CultureInfo.InvariantCulture))
+                    .Append("&dlon=").Append(tnewcood.X.ToString(CultureInfo.InvariantCulture))
                     .Append("&dev=").Append(0)
                     .Append("&t=").Append(nav.navtype == "2" ? "2" : "0");
 

@@ -15,6 +15,7 @@ using Android.Webkit;
 using Android.Widget;
 using PublicService.Android;
 using SQLite;
+using System.Globalization;
 
 namespace DemoApp
 {
@@ -29,7 +30,7 @@ namespace DemoApp
         public void callback()
         {
             mWebView.EvaluateJavascript(
-                    string.Format("test({0},{1},'{2}')", 40.086476, 116.227059, "北京市中关村软件园"),
+                    string.Format(CultureInfo.InvariantCulture, "test({0},{1},'{2}')", 40.086476, 116.227059, "北京市中关村软件园"),
                     null);
         }
     }

@@ -27,6 +27,7 @@ namespace DemoApp.Tests
 
             Assert.Equal((byte)3, "3.9".ToByte());
             Assert.Equal((byte)1, "300".ToByte(1));
+            Phone.WithCommaDecimals(() => Assert.Equal(3, "3.7".ToInt32()));
         }
 
         [Fact]
@@ -62,6 +63,13 @@ namespace DemoApp.Tests
             Assert.Equal(9f, "1e5".ToFloat(9f));
             Assert.Equal(-2.25, "-2.25".ToDouble());
             Assert.Equal(9.0, ((object)null).ToDouble(9.0));
+            Phone.WithCommaDecimals(() =>
+            {
+                Assert.Equal(0.5m, ".5".ToDecimal(1m));
+                Assert.Equal(2.5f, "2.5".ToFloat());
+                Assert.Equal(-2.25, "-2.25".ToDouble());
+                Assert.Equal(2.5, ((object)2.5).ToDouble());
+            });
         }
 
         [Fact]

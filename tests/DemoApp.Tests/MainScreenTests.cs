@@ -46,7 +46,7 @@ namespace DemoApp.Tests
             var main = (MainActivity)Phone.Launch();
 
             Phone.Call("ShowToast", "hello");
-            main.callback();
+            Phone.WithCommaDecimals(main.callback);
 
             Assert.Contains("script window.test('hello')", Device.Records);
             Assert.Contains("script test(40.086476,116.227059,'北京市中关村软件园')", Device.Records);
@@ -124,7 +124,7 @@ namespace DemoApp.Tests
 
             Environment.SetEnvironmentVariable("INSTALLED_PACKAGES", "com.autonavi.minimap");
             Assert.Equal("", Phone.Call("Gaode", ""));
-            Assert.Equal("", Phone.Call("Gaode", Route));
+            Phone.WithCommaDecimals(() => Assert.Equal("", Phone.Call("Gaode", Route)));
 
             var intent = Assert.Single(Device.Records, r => r.StartsWith("intent "));
             Assert.StartsWith("intent android.intent.action.VIEW amapuri://route/plan/?sid=BGVIS1&slat=", intent);

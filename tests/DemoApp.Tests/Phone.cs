@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -43,6 +44,24 @@ namespace DemoApp.Tests
                 Thread.Sleep(50);
             }
             throw new TimeoutException("nothing recorded starting with " + start);
+        }
+
+        /// <summary>Runs the action on a device whose locale writes 1.5 as "1,5" and 1000 as "1.000".</summary>
+        public static void WithCommaDecimals(Action action)
+        {
+            var before = CultureInfo.CurrentCulture;
+            var comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+            comma.NumberFormat.NumberDecimalSeparator = ",";
+            comma.NumberFormat.NumberGroupSeparator = ".";
+            CultureInfo.CurrentCulture = comma;
+            try
+            {
+                action();
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = before;
+            }
         }
     }
 }

@@ -85,6 +85,8 @@ namespace DemoApp.Tests
             Assert.Equal(128, info.CacheStorageInfo.PacketSize);
 
             Assert.Null(new CacheInfoParse().Parse("<CacheInfo><TileCacheInfo>"));
+            Phone.WithCommaDecimals(() => info = new CacheInfoParse().Parse(Conf("esriMapCacheStorageModeCompact")));
+            Assert.Equal(new[] { 7559.81, 3779.9 }, info.TileCacheInfo.LODInfos.Select(l => l.Scale));
         }
 
         [Fact]

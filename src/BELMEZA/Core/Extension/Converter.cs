@@ -143,7 +143,7 @@ namespace BELMEZA.Core.Extension
             }
             // Leading zeros are stripped first, so "007" parses as 7. Zeros after a sign are kept,
             // so "-05" stays "-05".
-            var result = obj.ToString().Trim().TrimStart('0');
+            var result = Convert.ToString(obj, CultureInfo.InvariantCulture).Trim().TrimStart('0');
             // Input made only of zeros or whitespace, such as "000", returns 0 rather than
             // defaultValue.
             if (result == string.Empty)
@@ -169,7 +169,7 @@ namespace BELMEZA.Core.Extension
                 return defaultValue;
             }
             decimal num;
-            if (!decimal.TryParse(result, out num))
+            if (!decimal.TryParse(result, NumberStyles.Number, CultureInfo.InvariantCulture, out num))
             {
                 return defaultValue;
             }
@@ -236,7 +236,7 @@ namespace BELMEZA.Core.Extension
             }
             // Same rules as ToInt32: leading zeros are stripped, and all-zero or blank input
             // returns 0L.
-            var result = obj.ToString().Trim().TrimStart('0');
+            var result = Convert.ToString(obj, CultureInfo.InvariantCulture).Trim().TrimStart('0');
             if (result == string.Empty)
             {
                 return 0L;
@@ -250,7 +250,7 @@ namespace BELMEZA.Core.Extension
                 return defaultValue;
             }
             decimal num;
-            if (!decimal.TryParse(result, out num))
+            if (!decimal.TryParse(result, NumberStyles.Number, CultureInfo.InvariantCulture, out num))
             {
                 return defaultValue;
             }
@@ -300,7 +300,7 @@ namespace BELMEZA.Core.Extension
             }
             // Leading zeros are stripped, and input made only of zeros returns 0 rather than
             // defaultValue.
-            var result = obj.ToString().Trim().TrimStart('0');
+            var result = Convert.ToString(obj, CultureInfo.InvariantCulture).Trim().TrimStart('0');
             if (result == string.Empty)
             {
                 return 0;
@@ -314,7 +314,7 @@ namespace BELMEZA.Core.Extension
                 return defaultValue;
             }
             decimal num;
-            if (!decimal.TryParse(result, out num))
+            if (!decimal.TryParse(result, NumberStyles.Number, CultureInfo.InvariantCulture, out num))
             {
                 return defaultValue;
             }
@@ -348,7 +348,7 @@ namespace BELMEZA.Core.Extension
             }
             // Leading zeros are stripped, and input made only of zeros returns 0 regardless of
             // defaultVal.
-            var result = obj.ToString().Trim().TrimStart('0');
+            var result = Convert.ToString(obj, CultureInfo.InvariantCulture).Trim().TrimStart('0');
             if (result == string.Empty)
             {
                 return 0;
@@ -362,7 +362,7 @@ namespace BELMEZA.Core.Extension
                 return defaultVal;
             }
             decimal num;
-            if (!decimal.TryParse(result, out num))
+            if (!decimal.TryParse(result, NumberStyles.Number, CultureInfo.InvariantCulture, out num))
             {
                 return defaultVal;
             }
@@ -382,7 +382,7 @@ namespace BELMEZA.Core.Extension
             {
                 return 0;
             }
-            var result = obj.ToString().Trim().TrimStart('0');
+            var result = Convert.ToString(obj, CultureInfo.InvariantCulture).Trim().TrimStart('0');
             if (result == string.Empty)
             {
                 return 0;
@@ -396,7 +396,7 @@ namespace BELMEZA.Core.Extension
                 return 0;
             }
             decimal num;
-            if (!decimal.TryParse(result, out num))
+            if (!decimal.TryParse(result, NumberStyles.Number, CultureInfo.InvariantCulture, out num))
             {
                 return 0;
             }
@@ -420,7 +420,7 @@ namespace BELMEZA.Core.Extension
                 return defaultVal;
             }
             // Same pattern as ToDecimal. "1e5" is rejected before float.TryParse ever sees it.
-            var result = obj.ToString().Trim().TrimStart('0');
+            var result = Convert.ToString(obj, CultureInfo.InvariantCulture).Trim().TrimStart('0');
             if (result == string.Empty)
             {
                 return 0;
@@ -434,9 +434,9 @@ namespace BELMEZA.Core.Extension
                 return defaultVal;
             }
             float num;
-            // float.TryParse uses the current culture, so the decimal point handling follows the
-            // device locale.
-            if (!float.TryParse(result, out num))
+            // The pattern above asks for a dot as the decimal point, so the text is read that way
+            // whatever the device's locale.
+            if (!float.TryParse(result, NumberStyles.Float, CultureInfo.InvariantCulture, out num))
             {
                 return defaultVal;
             }
@@ -459,7 +459,7 @@ namespace BELMEZA.Core.Extension
             {
                 return defaultVal;
             }
-            var result = obj.ToString().Trim().TrimStart('0');
+            var result = Convert.ToString(obj, CultureInfo.InvariantCulture).Trim().TrimStart('0');
             if (result == string.Empty)
             {
                 return 0;
@@ -473,9 +473,9 @@ namespace BELMEZA.Core.Extension
                 return defaultVal;
             }
             double num;
-            // double.TryParse uses the current culture, so the decimal point handling follows the
-            // device locale.
-            if (!double.TryParse(result, out num))
+            // The pattern above asks for a dot as the decimal point, so the text is read that way
+            // whatever the device's locale.
+            if (!double.TryParse(result, NumberStyles.Float, CultureInfo.InvariantCulture, out num))
             {
                 return defaultVal;
             }

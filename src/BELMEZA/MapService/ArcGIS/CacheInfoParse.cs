@@ -1,6 +1,7 @@
 using System;
 using System.Xml;
 using System.IO;
+using System.Globalization;
 using BELMEZA.Core.Extension;
 using System.Collections.Generic;
 
@@ -174,21 +175,21 @@ namespace BELMEZA.MapService.ArcGIS
 
         /// <summary>
         /// Splits scientific notation by hand. For "1.5E-3", 1.5 is parsed, "-3" goes to
-        /// Converter.ToInt32, and the result is 1.5 * 10^-3 = 0.0015. double.Parse follows the
-        /// current culture, and null input throws.
+        /// Converter.ToInt32, and the result is 1.5 * 10^-3 = 0.0015. The text is read with a dot
+        /// as the decimal point whatever the device's locale, and null input throws.
         /// </summary>
         private double ToDouble(string val)
         {
             double d;
             if (val.ToUpper().Contains("E"))
             {
-                d = double.Parse(val.ToUpper().Split('E')[0]);
+                d = double.Parse(val.ToUpper().Split('E')[0], CultureInfo.InvariantCulture);
                 int times = Converter.ToInt32(val.ToUpper().Split('E')[1]);
                 d = d * Math.Pow(10, times);
             }
             else
             {
-                d = double.Parse(val);
+                d = double.Parse(val, CultureInfo.InvariantCulture);
             }
             return d;
         }
@@ -219,10 +220,10 @@ namespace BELMEZA.MapService.ArcGIS
                         switch (subReader.LocalName)
                         {
                             case "X":
-                                point.X = double.Parse(this.ReadElementContent(reader));
+                                point.X = double.Parse(this.ReadElementContent(reader), CultureInfo.InvariantCulture);
                                 break;
                             case "Y":
-                                point.Y = double.Parse(this.ReadElementContent(reader));
+                                point.Y = double.Parse(this.ReadElementContent(reader), CultureInfo.InvariantCulture);
                                 break;
                         }
                     }
