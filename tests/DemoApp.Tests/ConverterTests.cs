@@ -89,6 +89,7 @@ namespace DemoApp.Tests
         {
             Assert.Equal("a（0 x1）", "a;(0x1)".FilterSql());
             Assert.Equal("", ((string)null).FilterSql());
+            Assert.Equal("x'' OR ''1''=''1", "x' OR '1'='1".FilterSql());
             Assert.Equal("abc...", "abcdef".CutString(3));
             Assert.Equal("abc", "abcdef".CutString(3, false));
             Assert.Equal("ab", "ab".CutString(3));

@@ -33,12 +33,14 @@ namespace BELMEZA.Core.Extension
                 return "";
             }
 
-            // Removes statement separators, swaps ASCII parentheses for full-width ones and splits
-            // "0x" literals, so "a;(0x1)" becomes "a（0 x1）".
+            // Removes statement separators, swaps ASCII parentheses for full-width ones, splits
+            // "0x" literals and doubles single quotes, so "a;(0x1)" becomes "a（0 x1）" and "it's",
+            // put between quotes, stays one SQL string: 'it''s'.
             sqlString = sqlString.Replace(";", "");
             sqlString = sqlString.Replace("(", "（");
             sqlString = sqlString.Replace(")", "）");
             sqlString = sqlString.Replace("0x", "0 x");
+            sqlString = sqlString.Replace("'", "''");
             return sqlString;
         }
 
