@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 
@@ -12,7 +13,7 @@ namespace BELMEZA.MapService.ArcGIS
         /// <summary>
         /// 图层
         /// </summary>
-        private static Dictionary<string, CacheInfo> _CacheInfos = new Dictionary<string, CacheInfo>();
+        private static ConcurrentDictionary<string, CacheInfo> _CacheInfos = new ConcurrentDictionary<string, CacheInfo>();
 
         public static double START_SCALES = 5.909951861175001E8;
         public static double START_RESOLUTION = 5.909951861175001E8;
@@ -25,15 +26,15 @@ namespace BELMEZA.MapService.ArcGIS
             lock (_CacheInfos)
             {
                 // Checked again inside the lock because another thread may have parsed and added
-                // the same path between the unlocked check and taking the lock; without it Add
-                // would throw on a duplicate key.
+                // the same path between the unlocked check and taking the lock; without it the
+                // file would be parsed twice.
                 if (_CacheInfos.ContainsKey(xmlPath)) return _CacheInfos[xmlPath];
                 CacheInfoParse cacheInfoParse = new CacheInfoParse();
                 CacheInfo cacheInfo = cacheInfoParse.Parse(File.ReadAllText(xmlPath));
                 // Every newly loaded cache starts with a zero level offset, so GetTiled uses the
                 // caller's level unchanged unless an offset is passed in.
                 cacheInfo.Offset = 0;
-                _CacheInfos.Add(xmlPath, cacheInfo);
+                _CacheInfos.TryAdd(xmlPath, cacheInfo);
                 return cacheInfo;
             }
         }
