@@ -48,13 +48,13 @@ namespace BELMEZA.MapService.ArcGIS
             {
                 return new byte[0];
             }
-            int startPos = GetBundleStartPos(config, row, col, bundlx);
+            long startPos = GetBundleStartPos(config, row, col, bundlx);
 
             byte[] bytes = GetImageFromBundle(startPos, filename);
             return bytes;
         }
 
-        private static int GetBundleStartPos(CacheInfo config, int row, int col, string bundlx)
+        private static long GetBundleStartPos(CacheInfo config, int row, int col, string bundlx)
         {
             if (!File.Exists(bundlx))
             {
@@ -79,8 +79,8 @@ namespace BELMEZA.MapService.ArcGIS
                 var bundxBuffer = new byte[5];
                 bundlxStream.Read(bundxBuffer, 0, 5);
                 // The five index bytes form a little-endian offset, with byte 0 as the least
-                // significant.
-                int startPos = (bundxBuffer[4] & 0xff)*256*256*256*256 + (bundxBuffer[3] & 0xff)*256*256*256 +
+                // significant; it can pass 2 GB, so it is worked out as a long.
+                long startPos = (bundxBuffer[4] & 0xffL)*256*256*256*256 + (bundxBuffer[3] & 0xffL)*256*256*256 +
                                (bundxBuffer[2] & 0xff)*
                                256*256 + (bundxBuffer[1] & 0xff)*256 + (bundxBuffer[0] & 0xff);
                 return startPos;
@@ -107,7 +107,7 @@ namespace BELMEZA.MapService.ArcGIS
             return string.Format("R{0}C{1}", hRow, hCol);
         }
 
-        private static byte[] GetImageFromBundle(int startPos, string bundle)
+        private static byte[] GetImageFromBundle(long startPos, string bundle)
         {
             using (var bundleStream = new FileStream(bundle, FileMode.Open, FileAccess.Read))
             {
@@ -115,7 +115,7 @@ namespace BELMEZA.MapService.ArcGIS
                 var bundleBuffer = new byte[4];
                 bundleStream.Read(bundleBuffer, 0, 4);
                 // Each tile starts with a 4-byte little-endian length followed by that many image
-                // bytes. A length of 0 returns an empty array.
+                // bytes. A length of 0, or a read that fails, returns an empty array.
                 int sumLength = (bundleBuffer[3] & 0xff)*256*256*256 + (bundleBuffer[2] & 0xff)*256*256 +
                                 (bundleBuffer[1] & 0xff)*256 + (bundleBuffer[0] & 0xff);
                 var tempByte = new byte[sumLength];
@@ -128,6 +128,7 @@ namespace BELMEZA.MapService.ArcGIS
                     }
                     catch (Exception)
                     {
+                        tempByte = new byte[0];
                     }
                 }
 

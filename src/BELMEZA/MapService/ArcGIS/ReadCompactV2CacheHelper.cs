@@ -262,7 +262,7 @@ namespace BELMEZA.MapService.ArcGIS
             // PacketSize - 1.
             col -= C_bundle;
 
-            var fs = new FileStream(bundlx, FileMode.Open, FileAccess.Read);
+            using var fs = new FileStream(bundlx, FileMode.Open, FileAccess.Read);
             /* 该格子所在的bundle的左上角格子的Row编号*/
             var R_bundle1 = config.CacheStorageInfo.PacketSize * (row / config.CacheStorageInfo.PacketSize);
             /* 该格子所在的bundle的左上角格子的Column编号*/
