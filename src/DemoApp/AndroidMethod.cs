@@ -47,7 +47,7 @@ namespace DemoApp
         public void ShowToast(string Message)
         {
             _activity.RunOnUiThread(() => {
-                AppContext.MainWebView.EvaluateJavascript("window.test('" + Message + "')", null);
+                AppContext.MainWebView.EvaluateJavascript("window.test(" + JsonConvert.ToString(Message, '\'') + ")", null);
             });
             System.Threading.Thread.Sleep(2000);
         }
@@ -182,12 +182,13 @@ namespace DemoApp
                     pm.msg = "未选择图片";
                     return pm;
                 }
-                byte[] bs = StreamToBytes(file.GetStream());
+                using var stream = file.GetStream();
+                byte[] bs = StreamToBytes(stream);
                 pm.base64 = Convert.ToBase64String(bs);
 
                 pm.path = file.Path;
-                var lst = file.Path.Split(new[] { '.' });
-                pm.fileName = lst.Length > 2 ? lst[2] : "";
+                var lst = System.IO.Path.GetFileName(file.Path).Split(new[] { '.' });
+                pm.fileName = lst.Length > 1 ? lst[lst.Length - 1] : "";
 
                 file.Dispose();
 
@@ -763,6 +764,7 @@ namespace DemoApp
             // 设置文件路径
             player.SetDataSource(assetFileDescriptor.FileDescriptor, assetFileDescriptor.StartOffset,
                     assetFileDescriptor.Length);
+            assetFileDescriptor.Close();
             // 缓冲
             player.Prepare();
             prepared = true;

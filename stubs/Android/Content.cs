@@ -186,6 +186,8 @@ namespace Android.Content.Res
         public Java.IO.FileDescriptor FileDescriptor { get; }
         public long StartOffset => 0;
         public long Length { get; }
+
+        public void Close() { }
     }
 
     /// <summary>The app's Assets folder, as its build output holds it.</summary>
