@@ -119,7 +119,7 @@ namespace PublicService.Android
             {
                 // The description is placed between single quotes without escaping, so a quote in
                 // it would break the script call.
-                DemoApp.AppContext.MainWebView.EvaluateJavascript(string.Format("test514({0},{1},'{2}')", Location.Lat.ToString(CultureInfo.InvariantCulture), Location.Lng.ToString(CultureInfo.InvariantCulture), Location.Describe), null);
+                DemoApp.AppContext.MainWebView.EvaluateJavascript(string.Format(CultureInfo.InvariantCulture, "test514({0},{1},'{2}')", Location.Lat, Location.Lng, Location.Describe), null);
 
             }
 
