@@ -195,7 +195,7 @@ namespace BELMEZA.MapService.ArcGIS
         {
             // Single throws unless exactly one LOD entry has this level, so a level missing from
             // the config fails here rather than returning an empty tile.
-            var resolution = config.TileCacheInfo.LODInfos.Single(tr => (long)tr.LevelID == level).Resolution;
+            var resolution = config.TileCacheInfo.LODInfos.Single(tr => tr.LevelID == level).Resolution;
             // The column counts tile widths to the right of the origin. For example, with origin X
             // -400, resolution 2 and 256 tile columns, x = 624 gives (624 + 400) / 512 = 2. The
             // int cast truncates toward zero.
@@ -223,7 +223,7 @@ namespace BELMEZA.MapService.ArcGIS
             var bundleName = GetBundleName(config, row, col);
             // The level folder name is the last two characters of "0" + level. Level 5 gives "05"
             // and level 12 gives "12".
-            var levelFolderName = ("0" + level).Substring(("0" + level).Length - 2);;
+            var levelFolderName = ("0" + level).Substring(("0" + level).Length - 2);
 
             // The bundle path is cachePath/_alllayers/L05/R0100C0000.bundle for level 5 in the
             // bundle named R0100C0000.
@@ -238,15 +238,15 @@ namespace BELMEZA.MapService.ArcGIS
         /// <param name="config">缓存信息</param>
         /// <param name="row">行</param>
         /// <param name="col">列</param>
-        /// <param name="bundlx">文件路径</param>
+        /// <param name="bundle">文件路径</param>
         /// <returns>图片二进制流</returns>
-        private static byte[] GetImageFromBundle(CacheInfo config, int row, int col, string bundlx)
+        private static byte[] GetImageFromBundle(CacheInfo config, int row, int col, string bundle)
         {
             // A missing bundle throws instead of returning an empty tile, so callers must catch it
             // for areas with no cached data.
-            if (!File.Exists(bundlx))
+            if (!File.Exists(bundle))
             {
-                throw new Exception("未找到切片文件" + bundlx);
+                throw new Exception("未找到切片文件" + bundle);
             }
 
 
@@ -262,7 +262,7 @@ namespace BELMEZA.MapService.ArcGIS
             // PacketSize - 1.
             col -= C_bundle;
 
-            using var fs = new FileStream(bundlx, FileMode.Open, FileAccess.Read);
+            using var fs = new FileStream(bundle, FileMode.Open, FileAccess.Read);
             /* 该格子所在的bundle的左上角格子的Row编号*/
             var R_bundle1 = config.CacheStorageInfo.PacketSize * (row / config.CacheStorageInfo.PacketSize);
             /* 该格子所在的bundle的左上角格子的Column编号*/
@@ -290,7 +290,7 @@ namespace BELMEZA.MapService.ArcGIS
 
             // The length is also little-endian. Bytes 10 27 00 00 give 0x2710 = 10000 bytes of
             // image data.
-            var imageLength = (int)((b4[0] & 0xFF) + ((b4[1] & 0xFF) << 8) + ((b4[2] & 0xFF) << 16) + ((b4[3] & 0xFF) << 24));
+            var imageLength = (b4[0] & 0xFF) + ((b4[1] & 0xFF) << 8) + ((b4[2] & 0xFF) << 16) + ((b4[3] & 0xFF) << 24);
 
             var image = new byte[imageLength];
 
