@@ -21,7 +21,7 @@ namespace BELMEZA.MapService.ArcGIS
         {
             try
             {
-                var cachInfo = new CacheInfo();
+                var cacheInfo = new CacheInfo();
                 var reader = XmlReader.Create(new StringReader(configXmlString));
 
                 while (reader.Read())
@@ -33,22 +33,22 @@ namespace BELMEZA.MapService.ArcGIS
                         if (reader.IsStartElement() && string.Equals(reader.LocalName, "TileCacheInfo", StringComparison.CurrentCultureIgnoreCase))
                         {
                             //根据节点解析出TileCacheInfo
-                            cachInfo.TileCacheInfo = this.ParseTileCacheInfo(reader);
+                            cacheInfo.TileCacheInfo = this.ParseTileCacheInfo(reader);
                         }
                         if (reader.IsStartElement() && string.Equals(reader.LocalName, "TileImageInfo", StringComparison.CurrentCultureIgnoreCase))
                         {
                             //根据节点解析出TileImageInfo
-                            cachInfo.TileImageInfo = this.ParseTileImageInfo(reader);
+                            cacheInfo.TileImageInfo = this.ParseTileImageInfo(reader);
                         }
                         if (reader.IsStartElement() && string.Equals(reader.LocalName, "CacheStorageInfo", StringComparison.CurrentCultureIgnoreCase))
                         {
                             //根据节点解析出CacheStorageInfo
-                            cachInfo.CacheStorageInfo = this.ParseCacheStorageInfo(reader);
+                            cacheInfo.CacheStorageInfo = this.ParseCacheStorageInfo(reader);
                         }
                     }
                 }
 
-                return cachInfo;
+                return cacheInfo;
             }
             catch (Exception)
             {
@@ -123,10 +123,10 @@ namespace BELMEZA.MapService.ArcGIS
                     if (subReader.IsStartElement() && string.Equals(subReader.LocalName, "LODInfo", StringComparison.CurrentCultureIgnoreCase))
                     {
                         //如果是LODInfo
-                        LODInfo lOD = this.ParseLodInfo(reader);
-                        if (lOD != null)
+                        LODInfo lodInfo = this.ParseLodInfo(reader);
+                        if (lodInfo != null)
                         {
-                            lodInfos.Add(lOD);
+                            lodInfos.Add(lodInfo);
                         }
                     }
                 }
@@ -136,10 +136,10 @@ namespace BELMEZA.MapService.ArcGIS
 
         private LODInfo ParseLodInfo(XmlReader reader)
         {
-            LODInfo lOD = new LODInfo();
+            LODInfo lodInfo = new LODInfo();
             // uint.MaxValue marks "LevelID not seen"; a level whose LevelID really is
             // uint.MaxValue would also be rejected.
-            lOD.LevelID = uint.MaxValue;
+            lodInfo.LevelID = uint.MaxValue;
             using (var subReader = reader.ReadSubtree())
             {
                 while (subReader.Read())
@@ -149,28 +149,28 @@ namespace BELMEZA.MapService.ArcGIS
                         if (string.Equals(subReader.LocalName, "LevelID", StringComparison.CurrentCultureIgnoreCase))
                         {
                             //如果是LevelID
-                            lOD.LevelID = (uint)Converter.ToInt32(this.ReadElementContent(reader));
+                            lodInfo.LevelID = (uint)Converter.ToInt32(this.ReadElementContent(reader));
                         }
                         else if (string.Equals(subReader.LocalName, "Scale", StringComparison.CurrentCultureIgnoreCase))
                         {
                             //如果是Scale
-                            lOD.Scale = this.ToDouble(this.ReadElementContent(reader));
+                            lodInfo.Scale = this.ToDouble(this.ReadElementContent(reader));
                         }
                         else if (string.Equals(subReader.LocalName, "Resolution", StringComparison.CurrentCultureIgnoreCase))
                         {
                             //如果是Resolution
                             var strRes = this.ReadElementContent(reader);
-                            lOD.Resolution = this.ToDouble(strRes);
+                            lodInfo.Resolution = this.ToDouble(strRes);
                         }
                     }
                 }
             }
 
-            if (lOD.LevelID == uint.MaxValue)
+            if (lodInfo.LevelID == uint.MaxValue)
             {
                 return null;
             }
-            return lOD;
+            return lodInfo;
         }
 
         /// <summary>
