@@ -150,7 +150,6 @@ namespace DemoApp
             PhotoModel pm = new PhotoModel();
             pm.isok = true;
 
-            var PhotoPaths = string.Empty;
             await CrossMedia.Current.Initialize();
 
             if (!CrossMedia.Current.IsPickPhotoSupported)
@@ -310,7 +309,6 @@ namespace DemoApp
         [Export("GetMeteo")]
         public string GetMeteo()
         {
-            string reuslt = string.Empty;
             try
             {
                 HttpWebRequest request = (HttpWebRequest)WebRequest.Create("http://www.weather.com.cn/data/cityinfo/101230301.html");
@@ -544,9 +542,9 @@ namespace DemoApp
                     request.ContentType = "application/octet-stream";
 
                     //获得请求的响应
-                    using (HttpWebResponse le_httpWebResponse = (HttpWebResponse)request.GetResponse())
+                    using (HttpWebResponse response = (HttpWebResponse)request.GetResponse())
                     {
-                        var length = (int)le_httpWebResponse.ContentLength;
+                        var length = (int)response.ContentLength;
                         if (length < 0)
                         {
 
@@ -568,7 +566,7 @@ namespace DemoApp
                         MemoryStream stmMemory = null;
 
 
-                        stream = le_httpWebResponse.GetResponseStream();
+                        stream = response.GetResponseStream();
                         stmMemory = new MemoryStream();
 
                         byte[] fileByte = new byte[length];
@@ -577,7 +575,7 @@ namespace DemoApp
                         while ((co = stream.Read(fileByte, 0, fileByte.Length)) > 0)
                         {
                             sum = co + sum;
-                            float percent = ((float)sum / (float)length);
+                            float percent = ((float)sum / length);
                             _activity.RunOnUiThread(() =>
                             {
                                 var a1 = new
@@ -649,9 +647,9 @@ namespace DemoApp
           {
               try
               {
-                  var a1 = GetAreaPath(areaCode);
-                  if (Directory.Exists(a1))
-                      Directory.Delete(a1, true);
+                  var areaPath = GetAreaPath(areaCode);
+                  if (Directory.Exists(areaPath))
+                      Directory.Delete(areaPath, true);
                   _activity.RunOnUiThread(() =>
                   {
                       var a = new
